@@ -3,6 +3,8 @@ using UnityEngine;
 public class BankMenu : Menu {
 	public UIButton[] liveButtons;
 	public UIButton[] goldButtons;
+	public int[] goldPacks;
+	public int[] livePacks;
 
 	void Start(){
 		OnEnable();
@@ -16,10 +18,25 @@ public class BankMenu : Menu {
 		GameUI.ui.refresh();
 	}
 	
+	/// <summary>
+	/// A pack is the clicked button's index; it is given only when the billing says paid.
+	/// </summary>
 	public void onGold(){
+		int index = System.Array.IndexOf(goldButtons, UIButton.current);
+		if (index < 0 || !Billing.Purchase("gold" + goldPacks[index])) {
+			return;
+		}
+		OH.oh.money += goldPacks[index];
+		GameUI.ui.refresh();
 	}
 	
 	public void onLive(){
+		int index = System.Array.IndexOf(liveButtons, UIButton.current);
+		if (index < 0 || !Billing.Purchase("live" + livePacks[index])) {
+			return;
+		}
+		OH.oh.live += livePacks[index];
+		GameUI.ui.refresh();
 	}
 	
 }

@@ -197,6 +197,11 @@ public class GameController : MonoBehaviour
 
 	void StartTutorial()
 	{
+		var tutorial = GetComponentInChildren<Tutorial>(true);
+		if (tutorial == null)
+			return;
+		_tutorialGO = tutorial.gameObject;
+		_tutorialGO.SetActive(true);
 	}
 
 	// Update is called once per frame

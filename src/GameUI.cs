@@ -7,6 +7,8 @@ public class GameUI : BaseUI {
 	public Menu play;
 	public Menu playLevel;
 	public Menu options;
+	public UILabel money;
+	public UILabel live;
 	
 	/// <summary>
 	/// Set in Awake and cleared on destroy, so it exists only while the menu scene is loaded.
@@ -24,6 +26,7 @@ public class GameUI : BaseUI {
 	void Start () {
 		// The main menu counts as already open, so the first open pushes it and shows back.
 		_menu = main;
+		refresh();
 	}
 	
 	void Update () {
@@ -34,7 +37,15 @@ public class GameUI : BaseUI {
 		ui.open(ui.bank);
 	}
 	
+	/// <summary>
+	/// Shows the gold and lives that the shop and the bank change.
+	/// </summary>
 	public void refresh(){
-		
+		if (money) {
+			money.text = OH.oh.money.ToString();
+		}
+		if (live) {
+			live.text = OH.oh.live.ToString();
+		}
 	}
 }

@@ -58,7 +58,7 @@ public class PlayerMove : MonoBehaviour {
 
     //Scripts to be informed by this script
     CharacterMotor characterMotor;
-    EnemyAI enemyAI;
+    RunnerEnemyAI enemyAI;
     DealDamage dealDamage;
     Rigidbody _r;
 
@@ -457,7 +457,7 @@ public class PlayerMove : MonoBehaviour {
                     //Bounce off enemy when falling
                     if (playerHit.transform.tag == "Enemy" && _r.velocity.y < 0)
                     {
-                        enemyAI = playerHit.transform.GetComponent<EnemyAI>();
+                        enemyAI = playerHit.transform.GetComponent<RunnerEnemyAI>();
                         enemyAI.BouncedOn();
 
                         ++onEnemyBounce;

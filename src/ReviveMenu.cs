@@ -23,7 +23,7 @@ public class ReviveMenu : Menu {
 		stars[2].spriteName = PlayLevelMenu.starSprite[ pp > percent*2 ? 1 : 0];
 		// The reason text is hidden after death and shown only after a failed run.
 		label.gameObject.SetActive(!dead);
-		if (reason == RestartReason.Revive) {
+		if (reason == RestartReason.fewGold) {
 			label.text = Localization.Get("NOT ENOUGHT GOLD");
 		} else if( reason == RestartReason.enemy){
 			label.text = Localization.Get("STOPPED BY DEFENDER");

@@ -1,0 +1,7 @@
+/// <summary>
+/// A music track by the name of its clip under Resources/Music.
+/// </summary>
+[System.Serializable]
+public class AudioClipRef {
+	public string name;
+}
