@@ -72,7 +72,11 @@ public static partial class Scenes
 	static GameObject Trigger(string name, float z, float width = 30)
 	{
 		var t = Obj(name, y: 1, z: z);
-		Box(t, width, 4, 1, true);
+		var c = t.AddComponent<CapsuleCollider>();
+		c.direction = 0;
+		c.height = width;
+		c.radius = 1;
+		c.isTrigger = true;
 		return t;
 	}
 
@@ -134,10 +138,10 @@ public static partial class Scenes
 		tp.rotate = true;
 		tp.fireSound = Clip("teleport");
 
-		var jp = Trigger("Jumper", 125).AddComponent<Jumper>();
+		var jp = Trigger("Jumper", 140).AddComponent<Jumper>();
 		jp.triggerEnter = true;
 		jp.hitSound = Clip("boing");
-		var st = Trigger("StopTrigger", 135).AddComponent<StopTrigger>();
+		var st = Trigger("StopTrigger", 125).AddComponent<StopTrigger>();
 		st.collectSound = Clip("stop");
 
 		var barrel = Obj("Barrel", x: 10, y: 0.5f, z: 175);

@@ -64,6 +64,14 @@ public static class Program
 		foreach (var l in UnityEngine.Object.FindObjectsOfType<UILabel>()) s.AppendLine("label " + l.name + ": " + l.text);
 		foreach (var sp in UnityEngine.Object.FindObjectsOfType<UISprite>())
 			if (sp.spriteName != "") s.AppendLine("sprite " + sp.name + ": " + sp.spriteName);
+		var buttons = new StringBuilder();
+		foreach (var b in UnityEngine.Object.FindObjectsOfType<UIButton>())
+			if (b.isEnabled && b.enabled) buttons.Append(" " + b.name);
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<UIToggle>()) buttons.Append(" " + t.name + (t.value ? "[on]" : "[off]"));
+		s.AppendLine("buttons:" + buttons);
+		if (GameUI.ui && GameUI.ui.main is MainMenu mm)
+			foreach (Transform t in mm.playerNode.transform)
+				if (t.gameObject.activeSelf) s.AppendLine("stand: " + t.name);
 		if (OH.oh) s.AppendLine("gold " + OH.oh.money + ", lives " + OH.oh.live);
 		var gc = GameController.gameController;
 		if (gc)

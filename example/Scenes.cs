@@ -132,7 +132,7 @@ public static partial class Scenes
 		var pm = go.AddComponent<PlayerMove>();
 		go.AddComponent<Health>().maxHealth = 3;
 		go.AddComponent<ShadowRunnerRecorderScript>();
-		pm.animator = Obj("Avatar", go).AddComponent<Animator>();
+		pm.animator = Obj(name + "Avatar", go).AddComponent<Animator>();
 		pm.handTransform = Obj("Hand", go, 0.3f, 0.5f, 0.5f).transform;
 		pm.throwForce = 1500;
 		pm.jumpSound = Clip("jump");
