@@ -134,7 +134,7 @@ public static partial class Scenes
 		go.AddComponent<ShadowRunnerRecorderScript>();
 		pm.animator = Obj(name + "Avatar", go).AddComponent<Animator>();
 		pm.handTransform = Obj("Hand", go, 0.3f, 0.5f, 0.5f).transform;
-		pm.throwForce = 1500;
+		pm.throwForce = 1000;
 		pm.jumpSound = Clip("jump");
 		return go;
 	}

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Starts the game as the example does (its scenes, loop and commands) and reads its output.</summary>
 public static class Play
 {
-	/// <summary>A new run at FirstScene with nothing saved, then the commands; gives what was printed.</summary>
+	/// <summary>A new run at FirstScene with nothing saved (no frame run yet), then the commands; gives what was printed.</summary>
 	public static string Start(params string[] commands)
 	{
 		Host.Reset();
@@ -16,6 +16,15 @@ public static class Play
 		Scenes.Register();
 		Host.Start("FirstScene");
 		return Run(commands);
+	}
+
+	/// <summary>A new run with levels up to n-1 done, then level n played from the level list.</summary>
+	public static string Level(int n, params string[] commands)
+	{
+		Start();
+		PlayerPrefs.SetInt("levelDone", n - 1);
+		for (int i = 1; i < n; i++) PlayerPrefs.SetFloat("levelScore" + i, 1);
+		return Run("wait 0.1", "click Play", "click Episode1", "click Round" + (n - 1), "wait 0.1") + Run(commands);
 	}
 
 	public static string Run(params string[] commands)
@@ -27,4 +36,6 @@ public static class Play
 		finally { Console.SetOut(old); }
 		return w.ToString();
 	}
+
+	public static PlayerMove Runner { get { return GameController.gameController.playerScript; } }
 }
