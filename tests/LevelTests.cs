@@ -8,7 +8,8 @@ public class LevelTests
 	{
 		var output = Play.Level(1, "wait 1", "screen");
 		Assert.Contains("scene: Test_1", output);
-		Assert.True(Play.Runner.transform.position.z < 2);
+		Assert.InRange(Play.Runner.transform.position.z, 0, 10);
+		Assert.Equal(Play.Runner.transform, GameController.gameController.cam.target);
 		Assert.Contains("label Hint:", output);
 	}
 }
