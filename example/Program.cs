@@ -34,7 +34,7 @@ public static class Program
 			case "wait": Host.Wait(float.Parse(p[1])); break;
 			case "press": Host.Press(p[1]); Host.Frame(); break;
 			case "key": Host.Key(Enum.Parse<KeyCode>(p[1])); Host.Frame(); break;
-			case "axis": Host.Axis(p[1], float.Parse(p[2])); break;
+			case "axis": Host.Axis(string.Join(" ", p[1..^1]), float.Parse(p[^1])); break;
 			case "click": Widget<MonoBehaviour>(p[1])?.SendMessage("OnClick"); Host.Frame(); break;
 			case "slide":
 				var bar = Widget<UIScrollBar>(p[1]);

@@ -23,7 +23,7 @@ public class BankMenu : Menu {
 	/// </summary>
 	public void onGold(){
 		int index = System.Array.IndexOf(goldButtons, UIButton.current);
-		if (index < 0 || !Billing.Purchase("gold" + goldPacks[index])) {
+		if (!Billing.Purchase("gold" + goldPacks[index])) {
 			return;
 		}
 		OH.oh.money += goldPacks[index];
@@ -32,7 +32,7 @@ public class BankMenu : Menu {
 	
 	public void onLive(){
 		int index = System.Array.IndexOf(liveButtons, UIButton.current);
-		if (index < 0 || !Billing.Purchase("live" + livePacks[index])) {
+		if (!Billing.Purchase("live" + livePacks[index])) {
 			return;
 		}
 		OH.oh.live += livePacks[index];

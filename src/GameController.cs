@@ -197,10 +197,7 @@ public class GameController : MonoBehaviour
 
 	void StartTutorial()
 	{
-		var tutorial = GetComponentInChildren<Tutorial>(true);
-		if (tutorial == null)
-			return;
-		_tutorialGO = tutorial.gameObject;
+		_tutorialGO = GetComponentInChildren<Tutorial>(true).gameObject;
 		_tutorialGO.SetActive(true);
 	}
 

@@ -13,11 +13,10 @@ namespace UnityEngine
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+		public Vector3 extents { get { return size * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		public bool Contains(Vector3 p) { return Gap(new Bounds(p, Vector3.zero)) <= 0f; }
-		public bool Intersects(Bounds b) { return Gap(b) <= 0f; }
 		// The largest separation over the three axes: negative when the boxes overlap.
 		internal float Gap(Bounds b)
 		{
@@ -33,11 +32,9 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		Vector3 acc, angAcc;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { Add(ref velocity, ref acc, force, mode); }
 		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { Add(ref angularVelocity, ref angAcc, torque, mode); }
-		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
+		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { Add(ref angularVelocity, ref angAcc, new Vector3(x, y, z), mode); }
 
 		// Force and Impulse are divided by the mass (torque too: no inertia tensor here); Force and
 		// Acceleration act over the next step, Impulse and VelocityChange at once.
