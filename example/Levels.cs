@@ -11,6 +11,8 @@ public static partial class Scenes
 	{
 		float finish = n == 1 ? 150 : 250;
 		Box(Obj("Ground", y: -0.5f, z: finish / 2), 30, 1, finish + 60);
+		Box(Obj("WallLeft", x: -15.5f, y: 1.5f, z: finish / 2), 1, 3, finish + 60);
+		Box(Obj("WallRight", x: 15.5f, y: 1.5f, z: finish / 2), 1, 3, finish + 60);
 		Obj("Main Camera", tag: "MainCamera");
 
 		var rig = Obj("FPSCamera", tag: "FPSCamera");
