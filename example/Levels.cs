@@ -140,9 +140,9 @@ public static partial class Scenes
 		tp.rotate = true;
 		tp.fireSound = Clip("teleport");
 
-		var jp = Trigger("Jumper", 140).AddComponent<Jumper>();
-		jp.triggerEnter = true;
-		jp.hitSound = Clip("boing");
+		var pad = Obj("Jumper", y: 0.15f, z: 140);
+		Box(pad, 30, 0.3f, 1);
+		pad.AddComponent<Jumper>().hitSound = Clip("boing");
 		var st = Trigger("StopTrigger", 125).AddComponent<StopTrigger>();
 		st.collectSound = Clip("stop");
 

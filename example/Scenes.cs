@@ -135,6 +135,8 @@ public static partial class Scenes
 		pm.animator = Obj(name + "Avatar", go).AddComponent<Animator>();
 		pm.handTransform = Obj("Hand", go, 0.3f, 0.5f, 0.5f).transform;
 		pm.throwForce = 1000;
+		pm.secondJumpForce = new Vector3(0, 16, 0);
+		pm.thirdJumpForce = new Vector3(0, 19, 0);
 		pm.jumpSound = Clip("jump");
 		return go;
 	}

@@ -58,12 +58,12 @@ public class ShadowRunnerScript : MonoBehaviour
 
 	private void Update()
 	{
-		// Destroy takes effect at the end of the frame, so the rest of Update still runs this
-		// frame.
+		// Destroy takes effect at the end of the frame, so Update stops here for this frame.
 		if ((UnityEngine.Object) this.pm == (UnityEngine.Object) null)
 		{
 			MonoBehaviour.print((object) "Destroy Shadow");
 			UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+			return;
 		}
 		// Fractional sample index, started timeAdd samples ahead. At 4 samples/s with timeAdd 2,
 		// 1.5 s elapsed gives 8.0, so the ghost blends samples 8 and 9.

@@ -33,7 +33,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
-			Screen.fullScreen = false; QualitySettings.level = 3; AudioListener.volume = 1;
+			QualitySettings.level = 3; AudioListener.volume = 1;
 		}
 	}
 
@@ -122,9 +122,14 @@ namespace UnityEngine
 		public static CursorLockMode lockState;
 	}
 
+	/// <summary>The player keeps its screen mode between runs, in the saved values as Unity does.</summary>
 	public static class Screen
 	{
-		public static bool fullScreen;
+		public static bool fullScreen
+		{
+			get { return PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode") == 1; }
+			set { PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", value ? 1 : 0); }
+		}
 	}
 
 	public static class QualitySettings
