@@ -79,7 +79,7 @@ public static class Program
 			var pm = gc.playerScript;
 			if (pm) s.AppendLine("runner at " + pm.transform.position + ", speed " + pm.GetComponent<Rigidbody>().velocity.magnitude.ToString("F1") + (pm.hasBall ? ", holding a ball" : ""));
 			else s.AppendLine("runner: none");
-			s.AppendLine("level money " + gc.money + " of " + gc.initialCoins + " coins");
+			s.AppendLine("level money " + gc.money + " of " + gc.initialCoins + " coins, enemies " + GameObject.FindGameObjectsWithTag("Enemy").Length);
 			if (gc.cam && gc.cam.ball && gc.cam.ball.activeInHierarchy)
 				s.AppendLine("held ball: " + gc.cam.ball.GetComponentInChildren<MeshFilter>().sharedMesh?.name);
 		}
