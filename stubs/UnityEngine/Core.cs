@@ -35,13 +35,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Host.Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			var c = (T)Host.Clone(original, null, null);
-			var go = c as GameObject ?? (c as Component).gameObject;
-			go.transform.SetParent(parent, false);
-			return c;
-		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
@@ -66,9 +59,7 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -109,7 +100,6 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 		public void Invoke(string methodName, float time) { Host.timers.Add(new Host.Timer { owner = this, method = methodName, due = Time.time + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.timers.Add(new Host.Timer { owner = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
-		public void CancelInvoke() { Host.timers.RemoveAll(t => t.owner == this); }
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			var c = new Coroutine { owner = this, routine = routine };
@@ -117,7 +107,6 @@ namespace UnityEngine
 			if (!c.done) Host.coroutines.Add(c);
 			return c;
 		}
-		public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
 	}
 
 	public sealed class GameObject : Object
@@ -143,7 +132,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (_transform.parent == null || _transform.parent.go.activeInHierarchy); } }
 		internal bool live { get { return !destroyed && !prefab && !_transform.root.go.prefab; } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -167,7 +155,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default(T); }
-		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T t) l.Add(t); return l.ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -251,7 +238,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = Quaternion.Inverse(rotation) * (p - position);
@@ -279,11 +265,9 @@ namespace UnityEngine
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string n) { foreach (var c in children) if (c.name == n) return c; return null; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
-		public void Rotate(float x, float y, float z) { Turn(Quaternion.Euler(x, y, z), Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
 		void Turn(Quaternion q, Space s) { if (s == Space.Self) lr = lr * q; else rotation = q * rotation; }
 		public void LookAt(Vector3 worldPosition)
@@ -291,6 +275,5 @@ namespace UnityEngine
 			var d = worldPosition - position;
 			if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public enum Space { World, Self }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum CursorLockMode { None, Locked, Confined }
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
@@ -89,7 +89,6 @@ namespace UnityEngine
 			File.WriteAllLines(file, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
 				+ Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
 		}
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
@@ -149,7 +148,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			var dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
@@ -182,7 +180,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool playOnAwake = true, loop;
+		public bool playOnAwake = true;
 		float _end = -1;
 		public bool isPlaying { get { return clip && isActiveAndEnabled && Time.time < _end; } }
 		public void Play()
@@ -191,7 +189,6 @@ namespace UnityEngine
 			_end = Time.time + clip.length;
 			Debug.Log("Play audio: " + clip.name);
 		}
-		public void Stop() { _end = -1; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 			if (clip) Debug.Log("Play audio: " + clip.name);
