@@ -6,16 +6,12 @@ public class TouchZone {
 }
 
 public class TouchController : MonoBehaviour {
-	TouchZone[] zones;
+	readonly TouchZone zone = new TouchZone();
 
 	public void InitController(){
-		if (zones == null) {
-			zones = new TouchZone[] { new TouchZone() };
-		}
 	}
 
 	public TouchZone GetZone(int index){
-		InitController();
-		return index >= 0 && index < zones.Length ? zones[index] : null;
+		return zone;
 	}
 }

@@ -232,21 +232,18 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		Material _own;
 		/// <summary>Gives this renderer its own copy of the shared material on first use.</summary>
 		public Material material
 		{
 			get { if (_own == null) _own = sharedMaterial = new Material(sharedMaterial ?? new Material()); return _own; }
-			set { _own = sharedMaterial = value; }
 		}
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 }
 
