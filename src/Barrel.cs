@@ -79,7 +79,7 @@ public class Barrel : MonoBehaviour
 		{
 			aimPoint = this.calcAimPoint();
 			Vector3 vector3 = aimPoint - this.transform.position;
-			vector3.y = this.transform.position.y;
+			vector3.y = 0.0f;
 			Quaternion quaternion = Quaternion.LookRotation(vector3);
 			this.transform.rotation = Quaternion.Lerp(this.transform.rotation, quaternion, this.rotSpeed);
 			// Jumps once the facing is within maxAngle of the target direction.

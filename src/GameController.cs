@@ -45,7 +45,7 @@ public class GameController : MonoBehaviour
 
 	/// <summary>
 	/// Finishes the level once; a second call after _complete is set does nothing, and Dead is
-	/// ignored from then on too.
+	/// ignored until Revive.
 	/// </summary>
 	public void EndGame(bool isBall = true)
 	{
@@ -274,11 +274,19 @@ public class GameController : MonoBehaviour
 		if (spawn == null)
 			spawn = spawns [0].transform;
 
+		// A runner stopped at the finish is still there; it goes as a dead one does.
+		if (playerScript)
+			Destroy (playerScript.gameObject);
+		if (cam && cam.hands)
+			cam.hands.gameObject.SetActive(true);
+
 		var go = Instantiate (playerPrefab, spawn.position, spawn.rotation) as GameObject;
 
 		playerScript = go.GetComponentInChildren<PlayerMove> ();
 
 		playerMoving = true;
+		// A run failed at the finish is played again, so it can finish or die once more.
+		_complete = false;
 
 		PlayUI.ui.closeAll ();
 

@@ -62,7 +62,7 @@ public class PlayUI : BaseUI , IUIGameplay {
 				// Aims from a point one unit above the player.
 				Vector3 v1 = _nearestBall.transform.position - (player.transform.position + player.transform.up);
 				Vector3 v = player.transform.forward;
-				Quaternion q = Quaternion.LookRotation(v) * Quaternion.LookRotation(v1);
+				Quaternion q = Quaternion.Inverse(Quaternion.LookRotation(v)) * Quaternion.LookRotation(v1);
 
 				navigator.transform.localRotation = q;
 				

@@ -526,7 +526,7 @@ public class PlayerMove : MonoBehaviour {
                 // A stopped player jumps forward instead and starts running again.
                 if (!_isRun)
                 {
-                    Jump(transform.forward * 5);
+                    Jump(Vector3.forward * 5);
                 }
                 else if (onJump == 0)
                 {

@@ -89,7 +89,7 @@ public class ShadowRunnerRecorderScript : MonoBehaviour
 	private void Update()
 	{
 		// Stops sampling once the buffer has no room for another 8-byte sample.
-		if (this.finished || this.dataPos >= this.dataArray.Length - 8)
+		if (this.finished || this.dataPos > this.dataArray.Length - 8)
 			return;
 		if ((double)Time.time - (double)this.lastRecordTime > (double)this.recordDeltaTime)
 		{

@@ -90,12 +90,17 @@ public class ComponentTests
 		float t = Time.time;
 		Until(() => Time.time > t + 2);
 		Assert.InRange(rb.velocity.z, 8.9f, 9.01f);
-		output = Until(() => Z > 124 && rb.velocity.magnitude < 0.1f, 5);
+		// Turned past the teleport, the runner stops facing about 50 degrees right, and jumps on that way.
+		Until(() => Z > 115, 3);
+		Play.Run("axis Mouse X 60", "wait 0.02", "axis Mouse X 0");
+		output = Until(() => Z > 120 && rb.velocity.magnitude < 0.1f, 5);
 		Assert.Contains("Play audio: stop", output);
 		Play.Run("wait 3");
 		Assert.True(Play.Runner);
-		Play.Run("press Jump", "wait 1");
-		Assert.True(rb.velocity.z > 8.5f);
+		Play.Run("press Jump");
+		Assert.True(Vector3.Angle(rb.velocity, Play.Runner.transform.forward) < 5);
+		Play.Run("wait 1");
+		Assert.True(rb.velocity.magnitude > 8.5f);
 	}
 
 	[Fact]

@@ -23,7 +23,8 @@ public class LevelTests
 	[Fact]
 	public void LevelStartSpawnsTheRunnerWithCameraHudAndTutorial()
 	{
-		Play.Level(1);
+		// With no saved run the ghost goes at once.
+		Assert.DoesNotContain("Exception", Play.Level(1));
 		Assert.True(Vector3.Distance(Play.Runner.transform.position, new Vector3(0, 1, 0)) < 0.5f);
 		var output = Play.Run("wait 1", "screen");
 		var cam = GameController.gameController.cam;
@@ -83,6 +84,10 @@ public class LevelTests
 		Assert.False(Play.Runner.hasBall);
 		Assert.False(GameController.gameController.cam.ball.activeSelf);
 		Assert.True(Find("Pointer").activeSelf);
+		// The pointer, turned with the runner, points at a ball from a unit above it.
+		var pm = Play.Runner.transform;
+		var dir = pm.rotation * Find("Pointer").transform.localRotation * Vector3.forward;
+		Assert.True(Object.FindObjectsOfType<BallBase>().Min(b => Vector3.Angle(dir, b.transform.position - pm.position - pm.up)) < 1);
 		var output = Play.Run("wait 7.4", "screen");
 		Assert.Contains("holding a ball", output);
 		Assert.Contains("held ball: MinaMesh", output);
@@ -291,6 +296,12 @@ public class LevelTests
 		Assert.Contains("label Reason: Not enough gold", output);
 		Assert.Equal(0, PlayerPrefs.GetInt("levelDone"));
 		Assert.Equal(0, OH.oh.money);
+		// Revived, the run is played again from the start, alone, and can finish: the coins left make it pass.
+		OH.oh.live = 1;
+		Assert.DoesNotContain("Exception", Play.Run("click Revive", "wait 0.1"));
+		Assert.Single(Object.FindObjectsOfType<PlayerMove>());
+		Until(() => GameController.gameController.complete);
+		Assert.Contains("label EndText: Level complete! Gold: 10", Play.Run("wait 0.1", "screen"));
 		// 6 of 10, the share itself, and the ball: passes, and a better saved score stays.
 		Play.Level(1, "wait 3.8", "axis Horizontal 1", "wait 0.5", "axis Horizontal 0");
 		PlayerPrefs.SetFloat("levelScore1", 0.9f);
