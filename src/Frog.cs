@@ -30,7 +30,7 @@ public class Frog : MonoBehaviour
 		this.audio = this.GetComponent<AudioSource>();
 		// Retargets every second until the jump.
 		this.Invoke("Aim", 1f);
-		if ((Object) this.audio == (Object) null)
+		if (this.audio == null)
 		{
 			this.audio = this.gameObject.AddComponent<AudioSource>();
 			this.audio.playOnAwake = false;
@@ -41,17 +41,17 @@ public class Frog : MonoBehaviour
 	{
 		this.anim.Play(jump.name);
 		this.isShot = true;
-		if ((bool) (Object) this.fireSound)
+		if (this.fireSound)
 		{
 			this.audio.clip = this.fireSound;
 			this.audio.Play();
 		}
 		this.transform.LookAt(aimPoint);
-		Rigidbody component = this.GetComponent<Rigidbody>();
+		Rigidbody body = this.GetComponent<Rigidbody>();
 		// Impulse times mass gives a launch velocity equal to speed.
-		component.AddForce(this.transform.forward * this.speed * component.mass, ForceMode.Impulse);
+		body.AddForce(this.transform.forward * this.speed * body.mass, ForceMode.Impulse);
 		// Removed lifeTimeAfterJump seconds after jumping, whether or not it lands.
-		Object.Destroy((Object) this.gameObject, this.lifeTimeAfterJump);
+		Object.Destroy(this.gameObject, this.lifeTimeAfterJump);
 	}
 
 	private Vector3 calcAimPoint()
@@ -66,19 +66,19 @@ public class Frog : MonoBehaviour
 	{
 		if (this._dead || this.isShot)
 			return;
-		bool flag = false;
+		bool aimed = false;
 		Vector3 aimPoint = Vector3.zero;
-		if ((bool) (Object) this._ps)
+		if (this._ps)
 		{
 			aimPoint = this.calcAimPoint();
-			Vector3 vector3 = aimPoint - this.transform.position;
-			vector3.y = 0.0f;
-			Quaternion quaternion = Quaternion.LookRotation(vector3);
-			this.transform.rotation = Quaternion.Lerp(this.transform.rotation, quaternion, this.rotSpeed);
+			Vector3 toAim = aimPoint - this.transform.position;
+			toAim.y = 0.0f;
+			Quaternion aimRotation = Quaternion.LookRotation(toAim);
+			this.transform.rotation = Quaternion.Lerp(this.transform.rotation, aimRotation, this.rotSpeed);
 			// Jumps once the facing is within maxAngle of the target direction.
-			flag = quaternion.AlmostEquals(this.transform.rotation, this.maxAngle);
+			aimed = aimRotation.AlmostEquals(this.transform.rotation, this.maxAngle);
 		}
-		if (!this.isShot && flag && (bool) (Object) this._ps)
+		if (!this.isShot && aimed && this._ps)
 		{
 			// Raises the aim point by upshift so the jump arcs.
 			aimPoint.y += this.upshift;
@@ -88,7 +88,7 @@ public class Frog : MonoBehaviour
 
 	private void Remove()
 	{
-		Object.Destroy((Object) this.gameObject);
+		Object.Destroy(this.gameObject);
 	}
 
 	private void Aim()
@@ -98,25 +98,25 @@ public class Frog : MonoBehaviour
 		GameObject[] gops = GameObject.FindGameObjectsWithTag("Player");
 		// Only players closer than minShotDist count, and the nearest wins. If none is in range,
 		// the previous target is kept.
-		float magnitude = this.minShotDist;
-		GameObject gameObject1 = null;
+		float nearestDistance = this.minShotDist;
+		GameObject nearest = null;
 		for (int index = 0; index < gops.Length; ++index)
 		{
-			if ((Object) gops[index] != (Object) this)
+			if (gops[index] != this)
 			{
 				GameObject player = gops[index];
-				Vector3 vector3 = player.transform.position - this.transform.position;
-				if ((double) vector3.magnitude < magnitude)
+				Vector3 toPlayer = player.transform.position - this.transform.position;
+				if (toPlayer.magnitude < nearestDistance)
 				{
-					if ((Object) player == (Object) null)
+					if (player == null)
 						continue;
-					gameObject1 = player;
-					magnitude = vector3.magnitude;
+					nearest = player;
+					nearestDistance = toPlayer.magnitude;
 				}
 			}
 		}
-		if ((bool) (Object) gameObject1)
-			this._ps = gameObject1;
+		if (nearest)
+			this._ps = nearest;
 		this.Invoke("Aim", 1f);
 	}
 
