@@ -14,23 +14,23 @@ public class BallBase : MonoBehaviour
 
 	public void Attack(GameObject victim, int dmg, float pushHeight, float pushForce)
 	{
-		Health component = victim.GetComponent<Health>();
+		Health health = victim.GetComponent<Health>();
 		// Pushes away horizontally. The vertical part is replaced by a tenth of pushHeight.
-		Vector3 normalized = (victim.transform.position - this.transform.position);
-		normalized.y = 0f;
-		normalized.y = pushHeight * 0.1f;
+		Vector3 direction = (victim.transform.position - this.transform.position);
+		direction.y = 0f;
+		direction.y = pushHeight * 0.1f;
 		// Only non-kinematic bodies are pushed. Velocity is cleared first so every hit pushes the
 		// same amount.
-		if ((bool)((Object)victim.GetComponent<Rigidbody>()) && !victim.GetComponent<Rigidbody>().isKinematic)
+		if (victim.GetComponent<Rigidbody>() && !victim.GetComponent<Rigidbody>().isKinematic)
 		{
 			victim.GetComponent<Rigidbody>().velocity = Vector3.zero;
-			victim.GetComponent<Rigidbody>().AddForce(normalized.normalized * pushForce, ForceMode.VelocityChange);
+			victim.GetComponent<Rigidbody>().AddForce(direction.normalized * pushForce, ForceMode.VelocityChange);
 			victim.GetComponent<Rigidbody>().AddForce(Vector3.up * pushHeight, ForceMode.VelocityChange);
 		}
 		// No damage while the target's Health is flashing.
-		if (!((Object)component != (Object)null) || component.flashing)
+		if (health == null || health.flashing)
 			return;
-		component.currentHealth -= dmg;
+		health.currentHealth -= dmg;
 	}
 
 	private void OnCollisionEnter(Collision col)
@@ -57,10 +57,10 @@ public class BallBase : MonoBehaviour
 
 	protected void OnTriggerEnter(Collider other)
 	{
-		if (other.tag != "Player" || (double)this.startTime + (double)this.delayTime > (double)Time.time || GameController.gameController.complete)
+		if (other.tag != "Player" || this.startTime + this.delayTime > Time.time || GameController.gameController.complete)
 			return;
 		// The ball is removed only if the player accepts it.
 		if (GameController.gameController.playerScript.GiveBall(this.GetBallType()))
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+			UnityEngine.Object.Destroy(this.gameObject);
 	}
 }

@@ -7,7 +7,7 @@ public class DelayDestroy : MonoBehaviour
 	private void Start()
 	{
 		// Counted from Start, so a timeDestroy set right after AddComponent still applies.
-		Object.Destroy((Object) this.gameObject, this.timeDestroy);
+		Object.Destroy(this.gameObject, this.timeDestroy);
 	}
 
 	private void Update()

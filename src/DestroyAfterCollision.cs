@@ -7,6 +7,6 @@ public class DestroyAfterCollision : MonoBehaviour
 	private void OnCollisionEnter(Collision col)
 	{
 		// Every collision schedules another removal. The earliest one takes effect.
-		Object.Destroy((Object) this.gameObject, this.timeToDestroy);
+		Object.Destroy(this.gameObject, this.timeToDestroy);
 	}
 }

@@ -17,8 +17,7 @@ public class Finish : MonoBehaviour
 	{
 		if (other.transform.root.tag == "Player")
 		{
-			bool flag = GameController.gameController.playerScript.hasBall;
-			if (flag)
+			if (GameController.gameController.playerScript.hasBall)
 				GameController.gameController.cam.PlayAudio(this.fireSound[Random.Range(0, this.fireSound.Length)]);
 			// _ball is set only by an earlier Ball entry, so the ball must reach the trigger
 			// before the player.
