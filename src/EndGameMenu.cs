@@ -14,10 +14,10 @@ public class EndGameMenu : Menu {
 		// Scene names must be "Test_" followed by the level number, e.g. "Test_7" gives 7.
 		int id = int.Parse(Application.loadedLevelName.Substring("Test_".Length));
 
-		bool b = SceneManager_GetSceneByName("Test_" + (id + 1));
+		bool hasNext = CanLoadScene("Test_" + (id + 1));
 
 		// No next scene in the build means this was the last level.
-		if (!b) {
+		if (!hasNext) {
 			key = "GAME OVER";
 		}
 
@@ -32,11 +32,11 @@ public class EndGameMenu : Menu {
 		stars[2].spriteName = PlayLevelMenu.starSprite[pp > percent * 2 ? 1 : 0];
 
 		// Continue needs a next level and a score of at least the success percent.
-		con.isEnabled = b && pp >= OH.oh.SuccessPercent;
+		con.isEnabled = hasNext && pp >= OH.oh.SuccessPercent;
 
 	}
 
-	bool SceneManager_GetSceneByName(string name) {
+	bool CanLoadScene(string name) {
 		return Application.CanStreamedLevelBeLoaded(name);
 	}
 

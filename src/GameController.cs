@@ -60,8 +60,8 @@ public class GameController : MonoBehaviour
 		_complete = true;
 		// The scene name must be "Test_" followed by an integer, e.g. "Test_7" gives 7; any other
 		// name throws here.
-		int num = int.Parse(Application.loadedLevelName.Substring("Test_".Length));
-		PlayerPrefs.SetInt("_tutorial", num);
+		int level = int.Parse(Application.loadedLevelName.Substring("Test_".Length));
+		PlayerPrefs.SetInt("_tutorial", level);
 
 		// Share of the level's coins collected, e.g. 12 of 20 gives 0.6; with no coins in the
 		// scene this divides by zero.
@@ -97,7 +97,7 @@ public class GameController : MonoBehaviour
 			Cursor.visible = true;
 			UIGameplay.instance.ShowEndGame (p);
 			// Progress and the collected money are stored only on success.
-			OH.oh.LevelDone (num,p);
+			OH.oh.LevelDone (level,p);
 			OH.oh.money += money;
 		}
 
@@ -138,9 +138,9 @@ public class GameController : MonoBehaviour
 		StartCoroutine (_EnemyScanner ());
 		// Players below or at this level in tutorial progress get the tutorial after half a
 		// second.
-		int num = int.Parse(Application.loadedLevelName.Substring("Test_".Length));
+		int level = int.Parse(Application.loadedLevelName.Substring("Test_".Length));
 		var tut = PlayerPrefs.GetInt ("_tutorial", 0);
-		if (tut <= num)
+		if (tut <= level)
 		{
 			Invoke("StartTutorial", 0.5f);
 		}
@@ -156,12 +156,11 @@ public class GameController : MonoBehaviour
 		// Respawn object throws here.
 		System.Array.Sort (spawns, Compare);
 
-		Transform spawn = null;
-		spawn = spawns [0].transform;
+		Transform spawn = spawns [0].transform;
 
 		cam = GameObject.FindGameObjectWithTag ("FPSCamera").GetComponentInChildren<CameraFPS> ();
 
-		var go = Instantiate (playerPrefab, spawn.position, spawn.rotation) as GameObject;
+		var go = Instantiate (playerPrefab, spawn.position, spawn.rotation);
 
 		playerScript = go.GetComponentInChildren<PlayerMove> ();
 
@@ -223,7 +222,6 @@ public class GameController : MonoBehaviour
 		if (_tutorialGO != null)
 			_tutorialGO.SetActive(false);
 
-		Vector3 pos = cam.transform.position;
 		// Pulls the camera 2 units back along its view before the death animation.
 		cam.transform.position = cam.transform.position - cam.transform.forward * 2;
 		StartCoroutine(_Dead(reason));
@@ -280,7 +278,7 @@ public class GameController : MonoBehaviour
 		if (cam && cam.hands)
 			cam.hands.gameObject.SetActive(true);
 
-		var go = Instantiate (playerPrefab, spawn.position, spawn.rotation) as GameObject;
+		var go = Instantiate (playerPrefab, spawn.position, spawn.rotation);
 
 		playerScript = go.GetComponentInChildren<PlayerMove> ();
 
@@ -307,8 +305,7 @@ public class GameController : MonoBehaviour
 			var e = enemy [i];
 			if (!e)
 				continue;
-			var trEnemy = enemy [i];
-			var vec = trEnemy.transform.position - origin + Vector3.up * 1.0f;
+			var vec = e.transform.position - origin + Vector3.up * 1.0f;
 			var a = Vector3.Angle (forward, vec);
 			if (a < autoaimAngle) {
 				fwdEnemy = vec.normalized;

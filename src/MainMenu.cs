@@ -35,7 +35,7 @@ public class MainMenu : Menu {
 		}
 		
 		// Clones the first child of the model prefab and adds it under the stand.
-		current = (GameObject)Instantiate(OH.oh.models[OH.oh.playerModel].model.transform.GetChild(0).gameObject,Vector3.zero,Quaternion.identity);
+		current = Instantiate(OH.oh.models[OH.oh.playerModel].model.transform.GetChild(0).gameObject,Vector3.zero,Quaternion.identity);
 		current.transform.parent = playerNode.transform;
 		current.transform.localPosition = Vector3.zero;
 		current.transform.localRotation = Quaternion.identity;

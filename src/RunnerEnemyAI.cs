@@ -234,7 +234,7 @@ public class RunnerEnemyAI : MonoBehaviour
 		if (playerMove)
 		{
 			// Each onEnemyBounce step adds 1.5 units of upward jump to bounceForce.
-			Vector3 onenemy = new Vector3(0f, 1.5f, 0f) * (float)playerMove.onEnemyBounce;
+			Vector3 onenemy = new Vector3(0f, 1.5f, 0f) * playerMove.onEnemyBounce;
 			playerMove.Jump(bounceForce + onenemy);
 		}
 		else

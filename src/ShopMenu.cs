@@ -59,7 +59,7 @@ public class ShopMenu : Menu {
 		
 		this.index = index;
 		
-		current = (GameObject)Instantiate(OH.oh.models[index].model.transform.GetChild(0).gameObject,Vector3.zero,Quaternion.identity);
+		current = Instantiate(OH.oh.models[index].model.transform.GetChild(0).gameObject,Vector3.zero,Quaternion.identity);
 		current.transform.parent = playerNode.transform;
 		current.transform.localPosition = Vector3.zero;
 		current.transform.localRotation = Quaternion.identity;

@@ -38,7 +38,7 @@ public class TeleBall : BallBase {
 		GameController.gameController.player.transform.root.position = transform.position;
 		GameController.gameController.playerScript.GiveBall(BallType.TELEPORT);
 		Instantiate(effect,transform.position,Quaternion.identity);
-		GameObject g = (GameObject)Instantiate(screenEffectPrefab,transform.position,Quaternion.identity);
+		GameObject g = Instantiate(screenEffectPrefab,transform.position,Quaternion.identity);
 		// Parented to the camera at zero offset so the screen effect follows the view.
 		g.transform.parent = GameController.gameController.cam.transform;
 		g.transform.localPosition = Vector3.zero;
