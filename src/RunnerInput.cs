@@ -37,7 +37,6 @@ public class RunnerInput : MonoBehaviour {
 
 	internal bool GetButtonDown(string p)
 	{
-		var combZone = touchCtrl.GetZone (0);
 		// Jump is also reported while the jump flag is set.
 		if (p == "Jump" && jump)
 			return true;

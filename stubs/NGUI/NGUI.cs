@@ -115,7 +115,7 @@ public class UIGrid : MonoBehaviour {
 
 public static class NGUITools {
 	public static GameObject AddChild(GameObject parent, GameObject prefab){
-		var go = (GameObject)Object.Instantiate(prefab);
+		var go = Object.Instantiate(prefab);
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.identity;

@@ -30,8 +30,6 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Host.Clone(original, position, rotation); }
 
