@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static LevelTests;
 
-/// <summary>Jobs 20 to 33: the level components where the runner meets them in the example's levels.</summary>
+/// <summary>The level components where the runner meets them in the example's levels.</summary>
 public class ComponentTests
 {
 	static int Count(string s, string part) { return s.Split(part).Length - 1; }

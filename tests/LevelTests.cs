@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 to 19 (a level's run) and the rules they rest on, played through the example.</summary>
+/// <summary>A level's run and the rules it rests on, played through the example.</summary>
 public class LevelTests
 {
 	internal static GameObject Find(string name) { return Host.Live().FirstOrDefault(g => g.name == name); }
