@@ -12,11 +12,11 @@ public class PlayMenu : Menu {
 	}
 	
 	void OnEnable(){
-		int h = ((PlayLevelMenu)GameUI.ui.playLevel).mapsInEpizode;
+		int mapsInEpizode = ((PlayLevelMenu)GameUI.ui.playLevel).mapsInEpizode;
 		// Rounded, so the next episode opens past the halfway point; e.g. 31/20 rounds to 2.
-		int i = Mathf.RoundToInt(OH.oh.maxLevel / h);
+		int openEpizode = Mathf.RoundToInt(OH.oh.maxLevel / mapsInEpizode);
 		for (int k = 0; k < epizodes.Length; k++) {
-			epizodes[k].GetComponent<LockButton>().locked = k > i;
+			epizodes[k].GetComponent<LockButton>().locked = k > openEpizode;
 		}
 	}
 	

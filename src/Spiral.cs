@@ -38,22 +38,22 @@ public class Spiral : MonoBehaviour {
 
 	IEnumerator _RotHit ()
 	{
-		var b = FinalEulerAngles.y;
+		var swing = FinalEulerAngles.y;
 		// Stops within 10 degrees of the target, since whole steps per frame rarely land exactly
 		// on it.
 		while(Mathf.DeltaAngle(FinalEulerAngles.y,rot.transform.localEulerAngles.y)>10)
 		{
-			var a = rot.transform.localEulerAngles;
-			a.y += b*Time.deltaTime*hitSpeed;
-			rot.transform.localEulerAngles = a;
+			var angles = rot.transform.localEulerAngles;
+			angles.y += swing*Time.deltaTime*hitSpeed;
+			rot.transform.localEulerAngles = angles;
 			yield return 1;
 		}
 		yield return new WaitForSeconds(reloadTime);
 		while(Mathf.DeltaAngle(rot.transform.localEulerAngles.y,initial.y)>10)
 		{
-			var a = rot.transform.localEulerAngles;
-			a.y -= b*Time.deltaTime*reloadSpeed;
-			rot.transform.localEulerAngles = a;
+			var angles = rot.transform.localEulerAngles;
+			angles.y -= swing*Time.deltaTime*reloadSpeed;
+			rot.transform.localEulerAngles = angles;
 			yield return 1;
 		}
 		_once = false;
